@@ -222,7 +222,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 
 		Debug.Log ("Hide Banner and Log Screen Event Call Sent");
 		CustomAnalytics.logLevelStarted ("User started playing : ", selectedLevel_Prefs.ToString ());
-		ConsoliGSSUtills.hideBanner ();
+		ConsoliPELDERIXUtills.hideBanner ();
 		selectedLevel_Prefs = PlayerPrefs.GetInt ("Selected_level", 0);
 		unlockedLevel_Prefs = PlayerPrefs.GetInt ("unlockLevel", 0);
 
@@ -1107,7 +1107,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 		yield return new WaitForSeconds (.5f);
 		Time.timeScale = 0.0000001f;
 		Debug.Log("Interstitial Call Sent Now Show Ad = Pause Interstitial");
- 		ConsoliGSSUtills.showAd(3);
+ 		ConsoliPELDERIXUtills.showAd(3);
 	}
 
 	public void resume_game_play()
@@ -1365,7 +1365,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 		PlayerPrefs.SetInt ("ChartBoastPart", 1);
 		
 		Debug.Log("Interstitial Call Sent Now Show Ad = Gameplay(Fail/Complete) Interstitial");
- 		ConsoliGSSUtills.showAd(2);
+ 		ConsoliPELDERIXUtills.showAd(2);
 		
 		}
 		

@@ -1,0 +1,5 @@
+public static class GameConstants
+{
+    // The door DoorOpenBtnPressed opens.
+    public static int HouseNo;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The level timer, enabled when the objective is closed.
+/// </summary>
+public class TimeScript : MonoBehaviour
+{
+}
