@@ -162,10 +162,11 @@ public class Dress_selection : MonoBehaviour, IGSSInAppPurchases
 
     private void rewardedAdCompleted()
     {
-        // Set_Tid is still 0 when no top has been previewed. Then only the bottom lock is hidden,
-        // and nothing is saved.
+        // Set_Tid is still 0 when no top has been previewed. Then only the bottom is unlocked and
+        // saved.
         if (Set_Tid == 0)
         {
+            PlayerPrefs.SetInt("b" + Set_Bid, 1);
             All_locks[Set_Bid + 3].SetActive(false);
             Select.SetActive(true);
             Select_default.SetActive(false);

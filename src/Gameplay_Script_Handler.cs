@@ -221,9 +221,9 @@ public class Gameplay_Script_Handler : MonoBehaviour
 		}
 
 		Debug.Log ("Hide Banner and Log Screen Event Call Sent");
-		CustomAnalytics.logLevelStarted ("User started playing : ", selectedLevel_Prefs.ToString ());
 		ConsoliPELDERIXUtills.hideBanner ();
 		selectedLevel_Prefs = PlayerPrefs.GetInt ("Selected_level", 0);
+		CustomAnalytics.logLevelStarted ("User started playing : ", selectedLevel_Prefs.ToString ());
 		unlockedLevel_Prefs = PlayerPrefs.GetInt ("unlockLevel", 0);
 
 		Time.timeScale = 1;
@@ -837,11 +837,11 @@ public class Gameplay_Script_Handler : MonoBehaviour
 	}
 
     /// <summary>
-    /// Only exactly 1 or -1 changes anything. 1 shows the overlay, waits 2 s, then starts the -1
-    /// pass. The -1 pass sets the animator's "fadeToBlack" flag and hides the overlay 2 s later.
+    /// A positive value shows the overlay, waits 2 s, then starts the -1 pass. The -1 pass sets the
+    /// animator's "fadeToBlack" flag and hides the overlay 2 s later.
     /// </summary>
     public IEnumerator initFadeToBlack(float animSpeed){
-		if (animSpeed == 1f) {
+		if (animSpeed > 0) {
 			fadeToBlack.SetActive (true);
 			yield return new WaitForSeconds (2f);
 			StartCoroutine (initFadeToBlack (-1f));

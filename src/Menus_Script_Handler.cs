@@ -141,8 +141,6 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
         SoundManager_Script._instance.playMusic_Sound(SoundManager_Script._instance.mmSound);
         StartCoroutine(loadScreenDisplay());
 
-        showMainMenuAds();
-
         // When returning from gameplay the menu skips to outfit selection and resets the flag so a
         // later visit opens the main menu normally.
         if (PlayerPrefs.GetString("Coming_From_GP").Equals("Yes"))     //coming from game play
@@ -151,6 +149,8 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
             PlayerPrefs.DeleteKey("Coming_From_GP");
             PlayerPrefs.SetInt("ChartBoastPart", 1);
         }
+
+        showMainMenuAds();
         SoundManager_Script._instance.playMusic_Sound(SoundManager_Script._instance.mmSound);
         SoundManager_Script._instance.volumeSilder = volumeSilder_ref;
         SoundManager_Script._instance.musicSilder = musicSilder_ref;
@@ -232,10 +232,9 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
         
             loadingScreenObject.SetActive(true);
 
-            // The loading screen stays up for a fixed four seconds; the fill bar starts only after
-            // that wait, so it keeps running while the main menu is already showing.
-            yield return new WaitForSeconds(4);
+            // The loading screen stays up for a fixed four seconds; the fill bar starts with it.
         StartCoroutine(delay_Slider());
+            yield return new WaitForSeconds(4);
 
         loadingScreenObject.SetActive(false);
         showMainMenuAds();
