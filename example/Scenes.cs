@@ -124,8 +124,8 @@ public static class Scenes
         gameplay.small_dailoug = Dialog("small_dailoug", canvas, true, false);
         gameplay.secObjective_dailoug = Dialog("secObjective_dailoug", canvas, false, false);
         gameplay.IntroductionDialogOkBtn = Make("IntroductionDialogOkBtn", gameplay.IntroductionDialog, false);
+        gameplay.charactersImages = Parts("charactersImages", gameplay.IntroductionDialog, true, 4);
         gameplay.tutorial = Parts("tutorial", canvas, true, 4);
-        gameplay.charactersImages = Parts("charactersImages", gameplay.tutorial, true, 4);
         gameplay.Cutscene2 = Parts("Cutscene2", null, false, 1);
         gameplay.cutscene5 = Parts("cutscene5", null, false, 1);
         gameplay.Cutscene8 = Parts("Cutscene8", null, false, 1);
