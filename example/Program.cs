@@ -90,7 +90,7 @@ public static class Program
         {
             args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         }
-        catch (FormatException)
+        catch (Exception e) when (e is FormatException || e is OverflowException)
         {
             Console.WriteLine("cannot run: bad argument for " + words[1]);
             return;
