@@ -173,9 +173,8 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
 
     private void unlocklvelCards()
     {
-         // The "unlockLevel" count is used as an exclusive bound into level[], so any stored value
-         // above level.Length throws here; rewardedAdCompleted can push it one past when another
-         // ad finishes after everything is open.
+         // The "unlockLevel" count is used as an exclusive bound into level[]; it is never stored
+         // above level.Length.
          currentUnlockValue = PlayerPrefs.GetInt("unlockLevel", 0);
         for (int i = 0; i < currentUnlockValue; i++)
         {
@@ -186,10 +185,10 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
     private void rewardedAdCompleted()
     {
 
-        // Each completed rewarded video opens exactly one more level card; with 10 levels and a
-        // stored 3, the count becomes 4 and levelCheck then clears the locks on level[0] through
-        // level[3].
-        PlayerPrefs.SetInt("unlockLevel", (PlayerPrefs.GetInt("unlockLevel", 0) + 1));
+        // Each completed rewarded video opens exactly one more level card while some are locked; with
+        // 10 levels and a stored 3, the count becomes 4 and levelCheck then clears the locks on
+        // level[0] through level[3]. The count stops at the number of cards.
+        PlayerPrefs.SetInt("unlockLevel", System.Math.Min(PlayerPrefs.GetInt("unlockLevel", 0) + 1, level.Length));
         CustomAnalytics.logDesignEvent("User Unlocked Level No: " + PlayerPrefs.GetInt("unlockLevel", 0) + " from Rewarded Ad");
         // Once the count reaches the number of cards there is nothing left to buy or watch for, so
         // both the unlock-all and the rewarded-ad buttons are hidden.

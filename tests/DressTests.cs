@@ -89,6 +89,17 @@ public class DressTests
     }
 
     [Fact]
+    public void RewardedVideoWithEveryLevelCardOpenStillUnlocksTheTop()
+    {
+        Dress_selection dress = Outfits(("unlockLevel", 8));
+        dress.setTopsMenu(3);
+        dress.showRewardedAd_unlockDress();
+        Assert.False(dress.All_locks[2].activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("s3"));
+        Assert.Equal(8, PlayerPrefs.GetInt("unlockLevel"));
+    }
+
+    [Fact]
     public void BuyingAllOutfitsOnlyUnlocksOnAPaidStore()
     {
         Dress_selection dress = Outfits();
