@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -9,7 +10,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The start: does the engine's part and no more, then reads commands from standard input:
-/// click Type.method [arg], key KeyCode, wait seconds, show, show Type.
+/// click Type.method [arg], set Type.field value, key KeyCode, wait seconds, show, show Type.
 /// </summary>
 public static class Program
 {
@@ -50,6 +51,9 @@ public static class Program
                 case "click" when words.Length >= 2:
                     Click(words);
                     break;
+                case "set" when words.Length == 3:
+                    Set(words);
+                    break;
                 case "key" when words.Length == 2 && Enum.TryParse(words[1], out KeyCode key):
                     Engine.PressKey(key);
                     Engine.Frame();
@@ -64,7 +68,7 @@ public static class Program
                     }
                     break;
                 case "show":
-                    ShowFields(words[1]);
+                    ShowComponents(words[1]);
                     break;
                 default:
                     Console.WriteLine("cannot run: " + line);
@@ -79,24 +83,49 @@ public static class Program
         int dot = words[1].LastIndexOf('.');
         Object target = dot > 0 ? Find(words[1].Substring(0, dot)) : null;
         MethodInfo method = target == null ? null : target.GetType().GetMethods()
-            .FirstOrDefault(m => m.Name == words[1].Substring(dot + 1) && m.GetParameters().Length == words.Length - 2);
+            .FirstOrDefault(m => m.Name == words[1].Substring(dot + 1) && m.GetParameters().Length == words.Length - 2 && !m.ContainsGenericParameters);
         if (method == null)
         {
             Console.WriteLine("cannot run: no active " + words[1] + " taking " + (words.Length - 2) + " argument(s)");
             return;
         }
-        object[] args;
-        try
-        {
-            args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-        }
-        catch (Exception e) when (e is FormatException || e is OverflowException)
+        object[] args = Convert(words.Skip(2), method.GetParameters().Select(p => p.ParameterType));
+        if (args == null)
         {
             Console.WriteLine("cannot run: bad argument for " + words[1]);
             return;
         }
         method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
         Engine.Frame();
+    }
+
+    // Sets a public field on the active component of that type, as the Inspector does, then runs a frame.
+    static void Set(string[] words)
+    {
+        int dot = words[1].LastIndexOf('.');
+        Object target = dot > 0 ? Find(words[1].Substring(0, dot)) : null;
+        FieldInfo field = target == null ? null : target.GetType().GetField(words[1].Substring(dot + 1));
+        object[] value = field == null || field.IsLiteral || field.IsInitOnly ? null : Convert(words.Skip(2), new[] { field.FieldType });
+        if (value == null)
+        {
+            Console.WriteLine("cannot run: cannot set " + words[1] + " to " + words[2]);
+            return;
+        }
+        field.SetValue(target, value[0]);
+        Engine.Frame();
+    }
+
+    // The words as values of those types, or null when one cannot be converted.
+    static object[] Convert(IEnumerable<string> words, IEnumerable<Type> types)
+    {
+        try
+        {
+            return words.Zip(types, (word, type) => System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture)).ToArray();
+        }
+        catch (Exception e) when (e is FormatException || e is OverflowException || e is InvalidCastException)
+        {
+            return null;
+        }
     }
 
     static Object Find(string typeName)
@@ -128,17 +157,27 @@ public static class Program
         }
     }
 
-    static void ShowFields(string typeName)
+    // Each active component of that type: its object's name, position and rotation, then its public
+    // fields and properties.
+    static void ShowComponents(string typeName)
     {
-        Object target = Find(typeName);
-        if (target == null)
+        Object found = Find(typeName);
+        if (found == null)
         {
             Console.WriteLine("cannot run: no active " + typeName);
             return;
         }
-        foreach (FieldInfo field in target.GetType().GetFields())
+        foreach (Component target in Object.FindObjectsOfType(found.GetType()))
         {
-            Console.WriteLine("  " + field.Name + " = " + Describe(field.GetValue(target)));
+            Console.WriteLine(target.gameObject.name + " position=" + target.transform.position + " rotation=" + target.transform.rotation);
+            foreach (FieldInfo field in target.GetType().GetFields())
+            {
+                Console.WriteLine("  " + field.Name + " = " + Describe(field.GetValue(target)));
+            }
+            foreach (PropertyInfo property in target.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0))
+            {
+                Console.WriteLine("  " + property.Name + " = " + Describe(property.GetValue(target)));
+            }
         }
     }
 

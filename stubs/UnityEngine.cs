@@ -30,14 +30,21 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
+            Object[] found = FindObjectsOfType(type);
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
             foreach (Component c in Engine.Components())
             {
                 if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy)
                 {
-                    return c;
+                    found.Add(c);
                 }
             }
-            return null;
+            return found.ToArray();
         }
     }
 
@@ -257,7 +264,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        string playing;
+        // The clip last cross-faded to.
+        public string playing { get; private set; }
 
         public void CrossFade(string animation)
         {
