@@ -81,7 +81,7 @@ public static class Program
     static void Click(string[] words)
     {
         int dot = words[1].LastIndexOf('.');
-        Object target = dot > 0 ? Find(words[1].Substring(0, dot)) : null;
+        Object target = dot > 0 ? Find(words[1].Substring(0, dot)).FirstOrDefault() : null;
         MethodInfo method = target == null ? null : target.GetType().GetMethods()
             .FirstOrDefault(m => m.Name == words[1].Substring(dot + 1) && m.GetParameters().Length == words.Length - 2 && !m.ContainsGenericParameters);
         if (method == null)
@@ -103,7 +103,7 @@ public static class Program
     static void Set(string[] words)
     {
         int dot = words[1].LastIndexOf('.');
-        Object target = dot > 0 ? Find(words[1].Substring(0, dot)) : null;
+        Object target = dot > 0 ? Find(words[1].Substring(0, dot)).FirstOrDefault() : null;
         FieldInfo field = target == null ? null : target.GetType().GetField(words[1].Substring(dot + 1));
         object[] value = field == null || field.IsLiteral || field.IsInitOnly ? null : Convert(words.Skip(2), new[] { field.FieldType });
         if (value == null)
@@ -128,12 +128,13 @@ public static class Program
         }
     }
 
-    static Object Find(string typeName)
+    // Every active component of the type of that name.
+    static Object[] Find(string typeName)
     {
         Type type = new[] { typeof(Menus_Script_Handler).Assembly, typeof(Engine).Assembly }
             .Select(a => a.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t)))
             .FirstOrDefault(t => t != null);
-        return type == null ? null : Object.FindObjectOfType(type);
+        return type == null ? new Object[0] : Object.FindObjectsOfType(type);
     }
 
     // The active objects, indented, with each Text's text, Slider's value, Image's sprite and fill.
@@ -161,13 +162,13 @@ public static class Program
     // fields and properties.
     static void ShowComponents(string typeName)
     {
-        Object found = Find(typeName);
-        if (found == null)
+        Object[] found = Find(typeName);
+        if (found.Length == 0)
         {
             Console.WriteLine("cannot run: no active " + typeName);
             return;
         }
-        foreach (Component target in Object.FindObjectsOfType(found.GetType()))
+        foreach (Component target in found)
         {
             Console.WriteLine(target.gameObject.name + " position=" + target.transform.position + " rotation=" + target.transform.rotation);
             foreach (FieldInfo field in target.GetType().GetFields())
