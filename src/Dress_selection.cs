@@ -175,12 +175,19 @@ public class Dress_selection : MonoBehaviour, IGSSInAppPurchases
         }
         else
         {
-            // Saves both the previewed top and bottom, so one video unlocks the pair.
+            // Saves the previewed top and, when one was previewed, the bottom, so one video unlocks
+            // the pair.
             PlayerPrefs.SetInt("s" + Set_Tid, 1);
-            PlayerPrefs.SetInt("b" + Set_Bid, 1);
+            if (Set_Bid != 0)
+            {
+                PlayerPrefs.SetInt("b" + Set_Bid, 1);
+            }
 
             All_locks[Set_Tid - 1].SetActive(false);
-            All_locks[Set_Bid + 3].SetActive(false);
+            if (Set_Bid != 0)
+            {
+                All_locks[Set_Bid + 3].SetActive(false);
+            }
             Select.SetActive(true);
             Select_default.SetActive(false);
             watch_vid_btn.SetActive(false);

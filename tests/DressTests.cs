@@ -97,6 +97,8 @@ public class DressTests
         Assert.False(dress.All_locks[2].activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("s3"));
         Assert.Equal(8, PlayerPrefs.GetInt("unlockLevel"));
+        Assert.True(dress.All_locks[3].activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("b0"));
     }
 
     [Fact]
