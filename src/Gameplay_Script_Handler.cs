@@ -197,6 +197,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 
 	private bool racePressed = false;
 	private bool brakePressed = false;
+	private IEnumerator pauseTimeScaler;
 
 
     void Awake()
@@ -861,7 +862,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 	
 	public void showAllControls(){
 		if ((bool)thirdPersonControl) {
-			thirdPersonControl.transform.GetChild (1).GetChild (2).GetComponent<InvectorJoystick> ().stopMovement = true;
+			thirdPersonControl.transform.GetChild (1).GetChild (2).GetComponent<InvectorJoystick> ().stopMovement = false;
 		}
 		gp_3.SetActive (true);
 	}
@@ -1095,7 +1096,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 			SoundManager_Script._instance.gp_Sound_Stop ();
 		}
 		hide_all_game_play_buttons ();
-		StartCoroutine (delayedTimeScaler_Pause());
+		StartCoroutine (pauseTimeScaler = delayedTimeScaler_Pause());
 		pause_dailoug.SetActive (true);
 	}
 
@@ -1125,7 +1126,9 @@ public class Gameplay_Script_Handler : MonoBehaviour
 		}
 
 		gp_1.SetActive (true);
-		// Restores normal time after the near-zero pause scale.
+		// Restores normal time after the near-zero pause scale; a pause still waiting its half second
+		// is dropped.
+		StopCoroutine (pauseTimeScaler);
 		Time.timeScale = 1f;
 		pause_dailoug.SetActive (false);
 	}

@@ -134,6 +134,13 @@ public class GameplayTests
         Assert.False(gameplay.pause_dailoug.activeSelf);
         Assert.True(gameplay.gp_1.activeSelf && SoundManager_Script._instance.musicSource.isPlaying);
         Assert.False(gameplay.gp_3.activeSelf);
+
+        gameplay.pause_game_play();
+        Engine.Run(0.2f);
+        gameplay.resume_game_play();
+        Engine.Run(1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1, Play.Count("interstitial shown for scene 3"));
     }
 
     [Fact]
@@ -246,6 +253,10 @@ public class GameplayTests
         gameplay.loadThirdPersonControls();
         Assert.False(gameplay.vehicleControls.activeSelf || joystick.stopMovement);
         Assert.True(gameplay.thirdPersonControl.activeSelf);
+        gameplay.hideAllControls();
+        gameplay.showAllControls();
+        Assert.False(joystick.stopMovement);
+        Assert.True(gameplay.gp_3.activeSelf);
 
         gameplay.Accelerate(1f);
         Assert.Equal(1f / 1.112f, gameplay.hub.Vertical);
