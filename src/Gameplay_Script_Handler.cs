@@ -772,7 +772,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         {
             hoseInHand_Person.SetActive(false);
 			loadThirdPersonControls();
-			fireSlider.gameObject.SetActive(false);
+			taskslider.gameObject.SetActive(false);
         }
 	}
 	
@@ -788,7 +788,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         {
             VaccumMan.SetActive(false);
 			loadThirdPersonControls();
-			fireSlider.gameObject.SetActive(false);
+			taskslider.gameObject.SetActive(false);
         }
 	}
 	
@@ -1202,7 +1202,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         if (!level_complete_or_fail_event)
         {
             level_complete_or_fail_event = true;
-			CustomAnalytics.logLevelFailed ("User Completed LevelNo : ", selectedLevel_Prefs.ToString ());
+			CustomAnalytics.logLevelCompleted ("User Completed LevelNo : ", selectedLevel_Prefs.ToString ());
 			// A level is unlocked only when the level just won is the highest one unlocked.
 			// Replaying an earlier level never moves the unlock further. For example, selected 2
 			// with unlocked 2 makes unlocked 3, but selected 1 with unlocked 3 leaves it at 3.

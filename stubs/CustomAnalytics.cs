@@ -17,4 +17,9 @@ public static class CustomAnalytics
     {
         Debug.Log("Analytics level failed: " + message + level);
     }
+
+    public static void logLevelCompleted(string message, string level)
+    {
+        Debug.Log("Analytics level completed: " + message + level);
+    }
 }
