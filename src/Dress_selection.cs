@@ -178,16 +178,13 @@ public class Dress_selection : MonoBehaviour, IGSSInAppPurchases
             // Saves the previewed top and, when one was previewed, the bottom, so one video unlocks
             // the pair.
             PlayerPrefs.SetInt("s" + Set_Tid, 1);
-            if (Set_Bid != 0)
-            {
-                PlayerPrefs.SetInt("b" + Set_Bid, 1);
-            }
-
             All_locks[Set_Tid - 1].SetActive(false);
             if (Set_Bid != 0)
             {
+                PlayerPrefs.SetInt("b" + Set_Bid, 1);
                 All_locks[Set_Bid + 3].SetActive(false);
             }
+
             Select.SetActive(true);
             Select_default.SetActive(false);
             watch_vid_btn.SetActive(false);
