@@ -861,7 +861,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 	}
 	
 	public void showAllControls(){
-		if ((bool)thirdPersonControl) {
+		if (thirdPersonControl) {
 			thirdPersonControl.transform.GetChild (1).GetChild (2).GetComponent<InvectorJoystick> ().stopMovement = false;
 		}
 		gp_3.SetActive (true);
