@@ -54,9 +54,9 @@ public class EyeScanner_Handler : MonoBehaviour {
 
     void accessApproved()
     {
-        StartCoroutine(DoneDonaDone());
+        StartCoroutine(delayedApproved());
     }
-    IEnumerator DoneDonaDone()
+    IEnumerator delayedApproved()
     {     
         yield return new WaitForSeconds(2f);
         this.gameObject.SetActive(false);

@@ -258,10 +258,10 @@ public class Gameplay_Script_Handler : MonoBehaviour
 		// Every intro message needs a matching child of tutorial and an entry in TutorialText at
 		// the same index.
 		tutorial.transform.GetChild(countOfIntroMsg).gameObject.SetActive(true);
-       	StartCoroutine (ShowMessage1() );
+       	StartCoroutine (ShowMessage() );
     } 
     
-    IEnumerator ShowMessage1() {
+    IEnumerator ShowMessage() {
         // A 4 s pause lets the tutorial child shown for this message play before its text starts
         // typing.
         yield return new WaitForSeconds(4f);
@@ -992,7 +992,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
 			SoundManager_Script._instance.buttonClickSound ();
 		}
 		// Gameplay buttons reappear 2 s of scaled time after the objective is closed.
-		StartCoroutine (disable_game_play_buttons_on_start (2f));
+		StartCoroutine (show_game_play_buttons_on_start (2f));
 		
 		// Each level index has its own start-up. Levels 1 and 4 to 7 start through a cutscene
 		// coroutine that then places the player, while 0, 2 and 3 place the player right away. Any
@@ -1077,8 +1077,8 @@ public class Gameplay_Script_Handler : MonoBehaviour
 		
 	}
 
-	IEnumerator disable_game_play_buttons_on_start(float disable_time){
-		yield return new WaitForSeconds (disable_time);
+	IEnumerator show_game_play_buttons_on_start(float delay_time){
+		yield return new WaitForSeconds (delay_time);
 		show_all_game_play_buttons ();
 	}
 

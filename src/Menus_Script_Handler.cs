@@ -158,7 +158,7 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
         SoundManager_Script._instance.set_AudioListinerMusic(PlayerPrefs.GetFloat("savedMusicVolume", 1f));
         // Locks are cleared at startup from the saved count so cards reflect past unlocks before
         // the level screen is opened.
-        unlocklvelCards();
+        unlockLevelCards();
     }
 
    public void showRewardedAd()
@@ -171,7 +171,7 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
 
 
 
-    private void unlocklvelCards()
+    private void unlockLevelCards()
     {
          // The "unlockLevel" count is used as an exclusive bound into level[]; it is never stored
          // above level.Length.
