@@ -275,20 +275,20 @@ public class Gameplay_Script_Handler : MonoBehaviour
     }
 
 
-    void Intro_text(string temp, Text textfield)
+    void Intro_text(string message, Text textfield)
 	{
 		textfield.text = (null);
- 		StartCoroutine(StartTextAnimationForIntro(temp, textfield));
+ 		StartCoroutine(StartTextAnimationForIntro(message, textfield));
 	}
 	/// <summary>
 	/// Types one character every 0.08 s of scaled time, so a 50-character message takes about 4 s
 	/// to appear.
 	/// </summary>
-	IEnumerator StartTextAnimationForIntro(string temp, Text textfield)
+	IEnumerator StartTextAnimationForIntro(string message, Text textfield)
 	{
-		for (int i = 0;i<temp.Length;i++)
+		for (int i = 0;i<message.Length;i++)
 		{
-			textfield.text += temp[i];
+			textfield.text += message[i];
 			yield return new WaitForSeconds(0.08f);
 		}
         // The OK button only appears once typing has finished, which keeps the player from moving
@@ -945,38 +945,38 @@ public class Gameplay_Script_Handler : MonoBehaviour
 		gp_3.SetActive (true);
 	}
 
-	void objective_text(string temp, Text textfield)
+	void objective_text(string message, Text textfield)
 	{
 		textfield.text = (null);
 		// Shows the raw level index, so level 0 is labelled "Day 0".
 		textfield.text = "Day " + selectedLevel_Prefs + ":\n";
-		StartCoroutine(StartTextAnimation(temp, textfield));
+		StartCoroutine(StartTextAnimation(message, textfield));
 	}
 
-	void smallobjective_text(string temp)
+	void smallobjective_text(string message)
 	{
-		small_dailoug.transform.GetChild (0).GetComponent<Text> ().text = temp;
+		small_dailoug.transform.GetChild (0).GetComponent<Text> ().text = message;
 	}
 
 
 
-	void objective_textSec(int temp)
+	void objective_textSec(int index)
 	{
-		secObjective_dailoug.transform.GetChild (0).GetComponent<Text> ().text = secObjective[temp];
+		secObjective_dailoug.transform.GetChild (0).GetComponent<Text> ().text = secObjective[index];
 	}
 
- 	public void openSecondaryObjective(int temp){
+ 	public void openSecondaryObjective(int index){
         
 		secObjective_dailoug.SetActive (true);
-        objective_textSec(temp);
+        objective_textSec(index);
 
 	}
 
-	IEnumerator StartTextAnimation(string temp, Text textfield)
+	IEnumerator StartTextAnimation(string message, Text textfield)
 	{
-		for (int i = 0;i<temp.Length;i++)
+		for (int i = 0;i<message.Length;i++)
 		{
-			textfield.text += temp[i];
+			textfield.text += message[i];
 			yield return new WaitForSeconds(0.08f);
 		}
 	}

@@ -283,20 +283,20 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
         }
     }
 
-    public void aboutUsDialoug(bool temp)
+    public void aboutUsDialoug(bool show)
     {
 
         if (SoundManager_Script._instance != null)
             SoundManager_Script._instance.buttonClickSound();
 
-        if (temp == true)
+        if (show == true)
         {
             aboutUs_Dialoug.SetActive(true);
 
 
         }
 
-        else if (temp == false)
+        else if (show == false)
         {
             aboutUs_Dialoug.SetActive(false);
 
@@ -305,18 +305,18 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
 
     }
 
-    public void settingsDialoug(bool temp)
+    public void settingsDialoug(bool show)
     {
 
         if (SoundManager_Script._instance != null)
             SoundManager_Script._instance.buttonClickSound();
 
-        if (temp == true)
+        if (show == true)
         {
             settings_Dialoug.SetActive(true);
         }
 
-        else if (temp == false)
+        else if (show == false)
         {
             settings_Dialoug.SetActive(false);
         }
@@ -436,12 +436,12 @@ public class Menus_Script_Handler : MonoBehaviour , IGSSInAppPurchases
     }
 
 
-    public void changeQuality_Settings(int temp)
+    public void changeQuality_Settings(int quality)
     {
         if (SoundManager_Script._instance != null)
             SoundManager_Script._instance.buttonClickSound();
 
-        switch (temp)
+        switch (quality)
         {
             case 1:
                 // Each option picks a quality level index from the project's list, turns off
